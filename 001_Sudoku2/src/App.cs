@@ -1,0 +1,4 @@
+namespace Sudoku2 {
+    public partial class App : System.Windows.Application {
+    }
+}
