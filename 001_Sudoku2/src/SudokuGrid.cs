@@ -35,6 +35,15 @@ namespace Sudoku2
         public SudokuGrid()
         {
             InitializeComponent();
+            for (short column = 1; column <= 9; column++)
+            {
+                for (short row = 1; row <= 9; row++)
+                {
+                    SudokuSquare square = GetSquare(column, row);
+                    square.ValueChanged += OnValueChanged;
+                    square.DisplayToolTip += Square_DisplayToolTip;
+                }
+            }
             // GridData is still null here, so this returns at once.
             BindSquares();
         }

@@ -10,6 +10,7 @@ namespace SudokuLib
 		Hard,
 		VeryHard,
 		Insane,
+		Impossible,
 		Unknown
 	}
 }
