@@ -12,7 +12,7 @@ namespace SudokuLib
     {
         public static XElement LoadRandomPuzzle(SudokuDifficulty difficulty)
         {
-            const string sPuzzlesPath = @"Content\Puzzles\";
+            const string sPuzzlesPath = "Content/Puzzles/";
             var rand = new Random();
 
             // Unknown is replaced by one of the first four enum values, so Unknown itself is never
