@@ -124,7 +124,7 @@ namespace SudokuLib.Tests
                 baked.Squares[i].CurrentValue = Solution[i];
             baked.SetGivenFromMarked();
             Assert.True(baked.IsSolved());
-            // Rows and columns stay valid, but the first box holds 3 twice.
+            // Rows and columns stay valid, but the first box repeats 2, 3 and 4.
             for (int i = 0; i < 81; i++)
                 baked.Squares[i].CurrentValue = (i / 9 + i % 9) % 9 + 1;
             Assert.False(baked.IsSolved());
