@@ -519,6 +519,7 @@ namespace Sudoku2
         private void ClearPatterns_Click(object sender, RoutedEventArgs e)
         {
             _currentTips.Clear();
+            UpdateHighlights();
             UpdateTipHighlights();
         }
 
