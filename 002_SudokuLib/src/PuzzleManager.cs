@@ -15,11 +15,11 @@ namespace SudokuLib
             const string sPuzzlesPath = "Content/Puzzles/";
             var rand = new Random();
 
-            // Unknown is replaced by one of the first four enum values, so Unknown itself is never
-            // used to build a file name.
+            // Unknown is replaced by one of the five levels below Impossible, so Unknown itself is
+            // never used to build a file name.
             if(difficulty == SudokuDifficulty.Unknown)
             {
-                difficulty = (SudokuDifficulty)rand.Next(4);
+                difficulty = (SudokuDifficulty)rand.Next(5);
             }
 
             // The file name is the difficulty name followed by "db.sudoku", so renaming an enum

@@ -35,12 +35,12 @@ namespace SudokuLib.Tests
         }
 
         [Fact]
-        public void UnknownLoadsOneOfTheFirstFourLevels()
+        public void UnknownLoadsOneOfTheFiveLevels()
         {
             var grid = new SudokuGrid();
             grid.Load(PuzzleManager.LoadRandomPuzzle(SudokuDifficulty.Unknown));
 
-            Assert.True(grid.Difficulty <= SudokuDifficulty.VeryHard);
+            Assert.True(grid.Difficulty <= SudokuDifficulty.Insane);
         }
     }
 }
