@@ -63,6 +63,9 @@ namespace Sudoku2
             // bindings and display need refreshing.
             _grid.BindSquares();
             _grid.Update();
+            // Tips and the solved banner belong to the previous puzzle.
+            ClearPatterns_Click(sender, e);
+            _solved.Visibility = System.Windows.Visibility.Collapsed;
 
             DisplayPuzzleStats();
 
@@ -144,6 +147,8 @@ namespace Sudoku2
             Grid.Clear();
             _grid.BindSquares();
             _grid.Update();
+            ClearPatterns_Click(sender, e);
+            _solved.Visibility = System.Windows.Visibility.Collapsed;
             // Save and Bake only become available after a new empty grid is created; loading a
             // random puzzle or a file never enables them.
             _save.IsEnabled = true;
@@ -175,6 +180,12 @@ namespace Sudoku2
                 Grid.Load(openFileDialog.FileName);
                 _grid.BindSquares();
                 _grid.Update();
+                ClearPatterns_Click(sender, e);
+                _solved.Visibility = System.Windows.Visibility.Collapsed;
+
+                DisplayPuzzleStats();
+
+                StartTimer();
             }
         }
 
@@ -188,8 +199,8 @@ namespace Sudoku2
 
         private void FindSingles_Click(object sender, RoutedEventArgs e)
         {
-            // Tips are added to any already listed rather than replacing them; only ClearPatterns
-            // or the highlight "Clear" option empties the list.
+            // Tips are added to any already listed rather than replacing them; only ClearPatterns,
+            // a new or loaded puzzle or the highlight "Clear" option empties the list.
             _grid.ClearHighlights();
 
             // Singles and hidden singles each cover one square and one digit, so only the first

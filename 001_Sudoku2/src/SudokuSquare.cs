@@ -105,6 +105,7 @@ namespace Sudoku2
 
             // The picker text is always a single digit 1 to 9 from the XAML.
             short value = short.Parse(block.Text);
+            int oldValue = SquareData.CurrentValue;
 
             if (e.ChangedButton == MouseButton.Right)
             {
@@ -115,7 +116,6 @@ namespace Sudoku2
             }
             else if (e.ChangedButton == MouseButton.Left)
             {
-                int oldValue = SquareData.CurrentValue;
                 // Clicking the digit already in the cell clears it to 0; any other digit replaces
                 // it.
                 SquareData.CurrentValue = block.Text == SquareData.CurrentValue.ToString() ? (short)0 : short.Parse(block.Text);
@@ -125,14 +125,15 @@ namespace Sudoku2
                 FlagError(false, false);
                 _canvas.Background = Brushes.Transparent;
                 _toolTip = string.Empty;
-
-                // Clicking the current digit clears the cell, so the event fires with 0; the event
-                // is not raised when the value stays the same.
-                if (oldValue != SquareData.CurrentValue)  //if value has changed, raise event
-                    OnValueChanged(SquareData.CurrentValue);
             }
-            // Redraws last so the digit colour and the pencil marks reflect the changed data.
+            // Redraws before the event so the digit colour and the pencil marks reflect the
+            // changed data and a handler's error mark is not painted over.
             Update();
+
+            // Clicking the current digit clears the cell, so the event fires with 0; the event
+            // is not raised when the value stays the same, as on a pencil mark.
+            if (oldValue != SquareData.CurrentValue)  //if value has changed, raise event
+                OnValueChanged(SquareData.CurrentValue);
         }
 
         private void OnValueChanged(int newValue)
