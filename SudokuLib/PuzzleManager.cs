@@ -24,7 +24,7 @@ namespace SudokuLib
 
             // The file name is the difficulty name followed by "db.sudoku", so renaming an enum
             // member also changes which file is loaded.
-            var puzzleFile = System.Xml.Linq.XDocument.Load(sPuzzlesPath + difficulty.ToString() + "db.sudoku");
+            var puzzleFile = XDocument.Load(sPuzzlesPath + difficulty.ToString() + "db.sudoku");
             var puzzles = puzzleFile.Root.Elements("grid").ToList();
 
             // An empty file yields null instead of throwing, so callers must check the result.

@@ -9,7 +9,7 @@ using System.IO;
 namespace SudokuLib
 {
     /// <summary>
-    /// The Suduko puzzle structure.
+    /// The Sudoku puzzle structure.
     /// </summary>
     public class SudokuGrid
     {
@@ -120,7 +120,7 @@ namespace SudokuLib
             {
                 // Index i maps to column (i % 9) + 1 and row (i / 9) + 1; for example, index 10 is
                 // column 2, row 2.
-                Squares[i] = new SudokuSquare(0, 0, (i % 9) + 1, (i / 9) + 1, this);
+                Squares[i] = new SudokuSquare(0, 0, (i % RowSize) + 1, (i / RowSize) + 1, this);
             }
             Name = "Unnamed";
         }
@@ -139,7 +139,7 @@ namespace SudokuLib
 
                 // All nine marks are cleared even on given squares, so Reset removes every pencil
                 // mark.
-                for (int j = 1; j <= 9; j++)
+                for (int j = 1; j <= NumPoss; j++)
                     Squares[i].Pencil(j, false);
             }
             // history and possibilities
@@ -198,7 +198,7 @@ namespace SudokuLib
             }
             for (int i = 0; i < BoardSize; i++)
             {
-                Squares[i] = new SudokuSquare(nSolutionData[i], nGivenData[i], (i % 9) + 1, (i / 9) + 1, this);
+                Squares[i] = new SudokuSquare(nSolutionData[i], nGivenData[i], (i % RowSize) + 1, (i / RowSize) + 1, this);
             }
         }
 
@@ -221,8 +221,7 @@ namespace SudokuLib
         /// <param name="sFilename"></param>
         public void Save(string sFilename)
         {
-            StringBuilder sb = null;
-            sb = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             sb.Append("<sudoku version='0.2'>");
             // The name is escaped because it is placed inside a quoted attribute; the difficulty
             // is written by enum name so Load can parse it back.
@@ -233,7 +232,7 @@ namespace SudokuLib
                     sqr.Position.Column, sqr.Position.Row,
                     sqr.SolutionValue, sqr.CurrentValue, sqr.Given);
                 sb.Append("<pencil>");
-                for (int i = 1; i <= 9; i++)
+                for (int i = 1; i <= NumPoss; i++)
                 {
                     sb.AppendFormat("<mark value='{0}'>{1}</mark>", i, sqr.IsPencilled(i));
                 }
@@ -518,7 +517,7 @@ namespace SudokuLib
         {
             var matchList = new List<Match>();
 
-            for (int pencil = 1; pencil <= 9; pencil++)
+            for (int pencil = 1; pencil <= NumPoss; pencil++)
             {
                 // Only empty squares count; a filled square that still carries the mark is
                 // ignored.
@@ -597,38 +596,38 @@ namespace SudokuLib
         {
             var results = new List<Match>();
             // Maps each candidate 1..9 to the positions in the group that carry it.
-            Dictionary<int, List<SudokuSquarePos>> pencilsPerSquare = GetSquaresPerPencil(data);
+            Dictionary<int, List<SudokuSquarePos>> squaresPerPencil = GetSquaresPerPencil(data);
 
-            for (int pen1 = 1; pen1 <= 9; pen1++)
+            for (int pen1 = 1; pen1 <= NumPoss; pen1++)
             {
                 // A hidden pair needs two candidates that each appear in exactly the same two
                 // squares.
-                if (pencilsPerSquare[pen1].Count == 2)
+                if (squaresPerPencil[pen1].Count == 2)
                 {
-                    for (int pen2 = pen1 + 1; pen2 <= 9; pen2++)
+                    for (int pen2 = pen1 + 1; pen2 <= NumPoss; pen2++)
                     {
-                        if (pencilsPerSquare[pen2].Count == 2)
+                        if (squaresPerPencil[pen2].Count == 2)
                         {
                             // counts match - check the positions
-                            if (CheckPositionsMatch(pencilsPerSquare[pen1], pencilsPerSquare[pen2]))
+                            if (CheckPositionsMatch(squaresPerPencil[pen1], squaresPerPencil[pen2]))
                             {
-                                // positions match - do we have relevant elimations
-                                bool elimations = true;
+                                // positions match - do we have relevant eliminations
+                                bool noEliminations = true;
 
-                                foreach (var pos in pencilsPerSquare[pen1])
+                                foreach (var pos in squaresPerPencil[pen1])
                                 {
                                     // The match is reported only when one of the squares has marks
                                     // beyond the pair; otherwise there would be nothing to remove.
                                     if (GetSquare(pos.Column, pos.Row).GetPencilMarks().Count > 2)
                                     {
-                                        elimations = false;
+                                        noEliminations = false;
                                     }
                                 }
 
-                                if (!elimations)
+                                if (!noEliminations)
                                 {
                                     var m = new Match();
-                                    m.Positions.AddRange(pencilsPerSquare[pen1]);
+                                    m.Positions.AddRange(squaresPerPencil[pen1]);
                                     m.Marks.Add(pen1);
                                     m.Marks.Add(pen2);
                                     results.Add(m);
@@ -711,41 +710,41 @@ namespace SudokuLib
         public List<Match> FindHiddenTriples(List<SudokuSquare> data)
         {
             var results = new List<Match>();
-            Dictionary<int, List<SudokuSquarePos>> pencilsPerSquare = GetSquaresPerPencil(data);
+            Dictionary<int, List<SudokuSquarePos>> squaresPerPencil = GetSquaresPerPencil(data);
 
-            for (int pen1 = 1; pen1 <= 9; pen1++)
+            for (int pen1 = 1; pen1 <= NumPoss; pen1++)
             {
-                if (pencilsPerSquare[pen1].Count == 3)
+                if (squaresPerPencil[pen1].Count == 3)
                 {
-                    for (int pen2 = pen1 + 1; pen2 <= 9; pen2++)
+                    for (int pen2 = pen1 + 1; pen2 <= NumPoss; pen2++)
                     {
-                        if (pencilsPerSquare[pen2].Count == 3)
+                        if (squaresPerPencil[pen2].Count == 3)
                         {
-                            for (int pen3 = pen2 + 1; pen3 <= 9; pen3++)
+                            for (int pen3 = pen2 + 1; pen3 <= NumPoss; pen3++)
                             {
-                                if (pencilsPerSquare[pen3].Count == 3)
+                                if (squaresPerPencil[pen3].Count == 3)
                                 {
                                     // counts match - check the positions
-                                    if (CheckPositionsMatch(pencilsPerSquare[pen1], pencilsPerSquare[pen2]) &&
-                                        CheckPositionsMatch(pencilsPerSquare[pen1], pencilsPerSquare[pen3]))
+                                    if (CheckPositionsMatch(squaresPerPencil[pen1], squaresPerPencil[pen2]) &&
+                                        CheckPositionsMatch(squaresPerPencil[pen1], squaresPerPencil[pen3]))
                                     {
-                                        // positions match - do we have relevant elimations
-                                        bool elimations = true;
+                                        // positions match - do we have relevant eliminations
+                                        bool noEliminations = true;
 
-                                        foreach (var pos in pencilsPerSquare[pen1])
+                                        foreach (var pos in squaresPerPencil[pen1])
                                         {
                                             // A match is reported only if some square holds a mark
                                             // outside the triple, which gives marks to remove.
                                             if (GetSquare(pos.Column, pos.Row).GetPencilMarks().Count > 3)
                                             {
-                                                elimations = false;
+                                                noEliminations = false;
                                             }
                                         }
 
-                                        if (!elimations)
+                                        if (!noEliminations)
                                         {
                                             var m = new Match();
-                                            m.Positions.AddRange(pencilsPerSquare[pen1]);
+                                            m.Positions.AddRange(squaresPerPencil[pen1]);
                                             m.Marks.Add(pen1);
                                             m.Marks.Add(pen2);
                                             m.Marks.Add(pen3);
@@ -782,33 +781,33 @@ namespace SudokuLib
             var results = new List<Match>();
             // The squares must have identical four-mark sets; quads made of smaller subsets are
             // not found.
-            var triples = data.Where(p => p.GetPencilMarks().Count == 4).ToList();
-            for (int i = 0; i < triples.Count; i++)
+            var quads = data.Where(p => p.GetPencilMarks().Count == 4).ToList();
+            for (int i = 0; i < quads.Count; i++)
             {
-                if (triples[i].CurrentValue <= 0)
+                if (quads[i].CurrentValue <= 0)
                 {
-                    for (int j = i + 1; j < triples.Count; j++)
+                    for (int j = i + 1; j < quads.Count; j++)
                     {
-                        if (triples[j].CurrentValue <= 0)
+                        if (quads[j].CurrentValue <= 0)
                         {
-                            for (int k = j + 1; k < triples.Count; k++)
+                            for (int k = j + 1; k < quads.Count; k++)
                             {
-                                if (triples[k].CurrentValue <= 0)
+                                if (quads[k].CurrentValue <= 0)
                                 {
-                                    for (int l = k + 1; l < triples.Count; l++)
+                                    for (int l = k + 1; l < quads.Count; l++)
                                     {
-                                        if (triples[l].CurrentValue <= 0)
+                                        if (quads[l].CurrentValue <= 0)
                                         {
-                                            if (CheckPencilMarkMatch(triples[i].GetPencilMarks(), triples[j].GetPencilMarks()) &&
-                                                CheckPencilMarkMatch(triples[i].GetPencilMarks(), triples[k].GetPencilMarks()) &&
-                                                CheckPencilMarkMatch(triples[i].GetPencilMarks(), triples[l].GetPencilMarks()))
+                                            if (CheckPencilMarkMatch(quads[i].GetPencilMarks(), quads[j].GetPencilMarks()) &&
+                                                CheckPencilMarkMatch(quads[i].GetPencilMarks(), quads[k].GetPencilMarks()) &&
+                                                CheckPencilMarkMatch(quads[i].GetPencilMarks(), quads[l].GetPencilMarks()))
                                             {
                                                 var m = new Match();
-                                                m.Positions.Add(triples[i].Position);
-                                                m.Positions.Add(triples[j].Position);
-                                                m.Positions.Add(triples[k].Position);
-                                                m.Positions.Add(triples[l].Position);
-                                                m.Marks.AddRange(triples[i].GetPencilMarks());
+                                                m.Positions.Add(quads[i].Position);
+                                                m.Positions.Add(quads[j].Position);
+                                                m.Positions.Add(quads[k].Position);
+                                                m.Positions.Add(quads[l].Position);
+                                                m.Marks.AddRange(quads[i].GetPencilMarks());
                                                 results.Add(m);
                                             }
                                         }
@@ -838,47 +837,47 @@ namespace SudokuLib
         public List<Match> FindHiddenQuads(List<SudokuSquare> data)
         {
             var results = new List<Match>();
-            Dictionary<int, List<SudokuSquarePos>> pencilsPerSquare = GetSquaresPerPencil(data);
+            Dictionary<int, List<SudokuSquarePos>> squaresPerPencil = GetSquaresPerPencil(data);
 
-            for (int pen1 = 1; pen1 <= 9; pen1++)
+            for (int pen1 = 1; pen1 <= NumPoss; pen1++)
             {
                 // Four candidates confined to the same four squares form a hidden quad.
-                if (pencilsPerSquare[pen1].Count == 4)
+                if (squaresPerPencil[pen1].Count == 4)
                 {
-                    for (int pen2 = pen1 + 1; pen2 <= 9; pen2++)
+                    for (int pen2 = pen1 + 1; pen2 <= NumPoss; pen2++)
                     {
-                        if (pencilsPerSquare[pen2].Count == 4)
+                        if (squaresPerPencil[pen2].Count == 4)
                         {
-                            for (int pen3 = pen2 + 1; pen3 <= 9; pen3++)
+                            for (int pen3 = pen2 + 1; pen3 <= NumPoss; pen3++)
                             {
-                                if (pencilsPerSquare[pen3].Count == 4)
+                                if (squaresPerPencil[pen3].Count == 4)
                                 {
-                                    for (int pen4 = pen3 + 1; pen4 <= 9; pen4++)
+                                    for (int pen4 = pen3 + 1; pen4 <= NumPoss; pen4++)
                                     {
-                                        if (pencilsPerSquare[pen4].Count == 4)
+                                        if (squaresPerPencil[pen4].Count == 4)
                                         {
                                             // counts match - check the positions
-                                            if (CheckPositionsMatch(pencilsPerSquare[pen1], pencilsPerSquare[pen2]) &&
-                                                CheckPositionsMatch(pencilsPerSquare[pen1], pencilsPerSquare[pen3]) &&
-                                                CheckPositionsMatch(pencilsPerSquare[pen1], pencilsPerSquare[pen4]))
+                                            if (CheckPositionsMatch(squaresPerPencil[pen1], squaresPerPencil[pen2]) &&
+                                                CheckPositionsMatch(squaresPerPencil[pen1], squaresPerPencil[pen3]) &&
+                                                CheckPositionsMatch(squaresPerPencil[pen1], squaresPerPencil[pen4]))
                                             {
-                                                // positions match - do we have relevant elimations
-                                                bool elimations = true;
+                                                // positions match - do we have relevant eliminations
+                                                bool noEliminations = true;
 
-                                                foreach (var pos in pencilsPerSquare[pen1])
+                                                foreach (var pos in squaresPerPencil[pen1])
                                                 {
                                                     // The hint is kept only when a square in the quad
                                                     // has extra marks to eliminate.
                                                     if (GetSquare(pos.Column, pos.Row).GetPencilMarks().Count > 4)
                                                     {
-                                                        elimations = false;
+                                                        noEliminations = false;
                                                     }
                                                 }
 
-                                                if (!elimations)
+                                                if (!noEliminations)
                                                 {
                                                     var m = new Match();
-                                                    m.Positions.AddRange(pencilsPerSquare[pen1]);
+                                                    m.Positions.AddRange(squaresPerPencil[pen1]);
                                                     m.Marks.Add(pen1);
                                                     m.Marks.Add(pen2);
                                                     m.Marks.Add(pen3);
@@ -962,7 +961,7 @@ namespace SudokuLib
         private int GetIndex(int column, int row)
         {
             // Row-major and 1-based; for example, column 3, row 2 gives (1 × 9) + 3 - 1 = 11.
-            return ((row - 1) * 9) + column - 1;
+            return ((row - 1) * RowSize) + column - 1;
         }
 
 
@@ -1075,14 +1074,14 @@ namespace SudokuLib
         /// <returns></returns>
         private Dictionary<int, List<SudokuSquarePos>> GetSquaresPerPencil(List<SudokuSquare> data)
         {
-            var pencilsPerSquare = new Dictionary<int, List<SudokuSquarePos>>();
-            for (int pencil = 1; pencil <= 9; pencil++)
+            var squaresPerPencil = new Dictionary<int, List<SudokuSquarePos>>();
+            for (int pencil = 1; pencil <= NumPoss; pencil++)
             {
                 // Filled squares are included if they still carry the mark, unlike
                 // FindHiddenSingles, which excludes them.
-                pencilsPerSquare.Add(pencil, data.Where(sqr => sqr.IsPencilled(pencil)).Select(sqr => sqr.Position).ToList());
+                squaresPerPencil.Add(pencil, data.Where(sqr => sqr.IsPencilled(pencil)).Select(sqr => sqr.Position).ToList());
             }
-            return pencilsPerSquare;
+            return squaresPerPencil;
         }
         #endregion
     }

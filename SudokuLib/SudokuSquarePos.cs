@@ -20,10 +20,10 @@ namespace SudokuLib
 			{
 				// Boxes are numbered 1-9 left to right, then top to bottom. For example, R5C7
 				// gives 3 + 2 + 1 = 6.
-				int nLiteCol = ((Column - 1) / 3) % 3;
-				int nLiteRow = (((Row - 1) / 3) % 3) * 3;
+				int nBoxCol = ((Column - 1) / 3) % 3;
+				int nBoxRow = (((Row - 1) / 3) % 3) * 3;
 
-				return nLiteRow + nLiteCol + 1;
+				return nBoxRow + nBoxCol + 1;
 			}
 		}
 
