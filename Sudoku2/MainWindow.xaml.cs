@@ -130,9 +130,9 @@ namespace Sudoku2
             if (Grid.IsSolved())
             {
                 _solved.Visibility = System.Windows.Visibility.Visible;
-                // Change(-1, -1) passes Timeout.Infinite for both due time and period, which stops
-                // further ticks while the timer object stays alive for the next StartTimer.
-                _timer.Change(-1, -1);
+                // Timeout.Infinite for both due time and period stops further ticks while the
+                // timer object stays alive for the next StartTimer.
+                _timer.Change(Timeout.Infinite, Timeout.Infinite);
             }
         }
 
@@ -313,7 +313,7 @@ namespace Sudoku2
                 // Each match gets its own colour from the nine default brushes, and all positions
                 // of one match share it; the index wraps after nine, so the tenth match reuses the
                 // first colour.
-                i = (i + 1) % 9;
+                i = (i + 1) % DefaultBrushes.Length;
             }
         }
 
@@ -416,10 +416,9 @@ namespace Sudoku2
 
             foreach (int num in _currentHighlights)
             {
-                short highlight = (short)num;
                 // Highlight digits run 1 to 9 and map to brushes 0 to 8, so digit 4 is drawn with
                 // the fourth brush; a value outside 1 to 9 would index past the array.
-                _grid.HighlightSquares(ConvertToTips(Grid.FindPencilMarks(highlight), string.Empty, DefaultBrushes[highlight-1]));
+                _grid.HighlightSquares(ConvertToTips(Grid.FindPencilMarks(num), string.Empty, DefaultBrushes[num-1]));
             }
         }
 

@@ -14,7 +14,7 @@ namespace Sudoku2
         /// Registered under the name "GridData", which matches the CLR property; no change callback
         /// is given, so setting it does not rebind the squares.
         /// </summary>
-        private static DependencyProperty GridProperty = DependencyProperty.Register("GridData", typeof(SudokuLib.SudokuGrid), typeof(SudokuGrid));
+        private static DependencyProperty GridDataProperty = DependencyProperty.Register("GridData", typeof(SudokuLib.SudokuGrid), typeof(SudokuGrid));
 
         #endregion
 
@@ -24,10 +24,10 @@ namespace Sudoku2
         /// </summary>
         public SudokuLib.SudokuGrid GridData
         {
-            get { return (SudokuLib.SudokuGrid)GetValue(GridProperty); }
+            get { return (SudokuLib.SudokuGrid)GetValue(GridDataProperty); }
             set
             {
-                SetValue(GridProperty, value);
+                SetValue(GridDataProperty, value);
             }
         }
         #endregion

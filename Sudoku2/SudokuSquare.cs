@@ -104,7 +104,7 @@ namespace Sudoku2
                 return;
 
             // The picker text is always a single digit 1 to 9 from the XAML.
-            short value = short.Parse(block.Text);
+            int value = int.Parse(block.Text);
             int oldValue = SquareData.CurrentValue;
 
             if (e.ChangedButton == MouseButton.Right)
@@ -118,7 +118,7 @@ namespace Sudoku2
             {
                 // Clicking the digit already in the cell clears it to 0; any other digit replaces
                 // it.
-                SquareData.CurrentValue = block.Text == SquareData.CurrentValue.ToString() ? (short)0 : short.Parse(block.Text);
+                SquareData.CurrentValue = block.Text == SquareData.CurrentValue.ToString() ? 0 : value;
 
                 // A new entry drops its error mark, highlight and tip before the event is raised,
                 // so handlers can flag it again afterwards.
